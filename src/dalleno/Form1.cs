@@ -618,7 +618,7 @@ namespace dalleno
                     // Image.FromFile resolves against the process's current directory, not the
                     // executable folder. If the picture is missing there, it throws
                     // FileNotFoundException before the form is shown.
-                    myFormInstance.pictureBox1.Image = Image.FromFile(System.Environment.CurrentDirectory + @"\audiounav.jpg");
+                    myFormInstance.pictureBox1.Image = Image.FromFile(Path.Combine(System.Environment.CurrentDirectory, "audiounav.jpg"));
 
                     myFormInstance.textBox2.Enabled = false;
                     myFormInstance.textBox3.Enabled = false;
@@ -660,9 +660,9 @@ namespace dalleno
                     // are static. Every layout form shares them, and each opening of the table
                     // overwrites them.
                     My4way_layout.currentK1Code[0] = (int)keyCodeArray[1];
-                    // Values below 15 get an extra leading zero so that short codes show two hex
+                    // Values below 16 get an extra leading zero so that short codes show two hex
                     // digits. For example, 10 shows as "0x0A" and 30 shows as "0x1E".
-                    if (My4way_layout.currentK1Code[0] < 15)
+                    if (My4way_layout.currentK1Code[0] < 16)
                     {
                         myFormInstance.key1Btn.Text = "Volume " + "0x0" + Convert.ToString(My4way_layout.currentK1Code[0], 16).ToUpper();
 
@@ -678,7 +678,7 @@ namespace dalleno
                     modifierBits = ModifierCodeToModifierBits((int)keyCodeArray[2]);
                     myFormInstance.currentM2Code = modifierBits;
                     My4way_layout.currentK2Code[0] = (int)keyCodeArray[3];
-                    if (My4way_layout.currentK2Code[0] < 15)
+                    if (My4way_layout.currentK2Code[0] < 16)
                     {
                         myFormInstance.key2Btn.Text = "Left " + "0x0" + Convert.ToString(My4way_layout.currentK2Code[0], 16).ToUpper();
 
@@ -694,7 +694,7 @@ namespace dalleno
                     modifierBits = ModifierCodeToModifierBits((int)keyCodeArray[4]);
                     myFormInstance.currentM3Code = modifierBits;
                     My4way_layout.currentK3Code[0] = (int)keyCodeArray[5];
-                    if (My4way_layout.currentK3Code[0] < 15)
+                    if (My4way_layout.currentK3Code[0] < 16)
                     {
                         myFormInstance.key3Btn.Text = "Right " + "0x0" + Convert.ToString(My4way_layout.currentK3Code[0], 16).ToUpper();
 
@@ -709,7 +709,7 @@ namespace dalleno
                     modifierBits = ModifierCodeToModifierBits((int)keyCodeArray[6]);
                     myFormInstance.currentM4Code = modifierBits;
                     My4way_layout.currentK4Code[0] = (int)keyCodeArray[7];
-                    if (My4way_layout.currentK4Code[0] < 15)
+                    if (My4way_layout.currentK4Code[0] < 16)
                     {
                         myFormInstance.key4Btn.Text = "Down " + "0x0" + Convert.ToString(My4way_layout.currentK4Code[0], 16).ToUpper();
 
@@ -725,7 +725,7 @@ namespace dalleno
                     modifierBits = ModifierCodeToModifierBits((int)keyCodeArray[8]);
                     myFormInstance.currentM5Code = modifierBits;
                     My4way_layout.currentK5Code[0] = (int)keyCodeArray[9];
-                    if (My4way_layout.currentK5Code[0] < 15)
+                    if (My4way_layout.currentK5Code[0] < 16)
                     {
                         myFormInstance.key5Btn.Text = "Up " + "0x0" + Convert.ToString(My4way_layout.currentK5Code[0], 16).ToUpper();
 
@@ -741,7 +741,7 @@ namespace dalleno
                     modifierBits = ModifierCodeToModifierBits((int)keyCodeArray[10]);
                     myFormInstance.currentM6Code = modifierBits;
                     My4way_layout.currentK6Code[0] = (int)keyCodeArray[11];
-                    if (My4way_layout.currentK6Code[0] < 15)
+                    if (My4way_layout.currentK6Code[0] < 16)
                     {
                         myFormInstance.key6Btn.Text = "Enter " + "0x0" + Convert.ToString(My4way_layout.currentK6Code[0], 16).ToUpper();
 
@@ -759,7 +759,7 @@ namespace dalleno
                     modifierBits = ModifierCodeToModifierBits((int)keyCodeArray[12]);
                     myFormInstance.currentM7Code = modifierBits;
                     My4way_layout.currentK7Code[0] = (int)keyCodeArray[13];
-                    if (My4way_layout.currentK7Code[0] < 15)
+                    if (My4way_layout.currentK7Code[0] < 16)
                     {
                         myFormInstance.key7Btn.Text = "Horizontal " + " 0x0" + Convert.ToString(My4way_layout.currentK7Code[0], 16).ToUpper();
 
@@ -776,7 +776,7 @@ namespace dalleno
                     modifierBits = ModifierCodeToModifierBits((int)keyCodeArray[14]);
                     myFormInstance.currentM8Code = modifierBits;
                     My4way_layout.currentK8Code[0] = (int)keyCodeArray[15];
-                    if (My4way_layout.currentK8Code[0] < 15)
+                    if (My4way_layout.currentK8Code[0] < 16)
                     {
                         myFormInstance.key8Btn.Text = "Vertical " + " 0x0" + Convert.ToString(My4way_layout.currentK8Code[0], 16).ToUpper();
 
@@ -791,7 +791,7 @@ namespace dalleno
                     modifierBits = ModifierCodeToModifierBits((int)keyCodeArray[16]);
                     myFormInstance.currentM9Code = modifierBits;
                     My4way_layout.currentK9Code[0] = (int)keyCodeArray[17];
-                    if (My4way_layout.currentK9Code[0] < 15)
+                    if (My4way_layout.currentK9Code[0] < 16)
                     {
                         myFormInstance.key9Btn.Text = "Jack IN " + " 0x0" + Convert.ToString(My4way_layout.currentK9Code[0], 16).ToUpper();
 
@@ -806,7 +806,7 @@ namespace dalleno
                     modifierBits = ModifierCodeToModifierBits((int)keyCodeArray[18]);
                     myFormInstance.currentM10Code = modifierBits;
                     My4way_layout.currentK10Code[0] = (int)keyCodeArray[19];
-                    if (My4way_layout.currentK10Code[0] < 15)
+                    if (My4way_layout.currentK10Code[0] < 16)
                     {
                         myFormInstance.key10Btn.Text = "Jack OUT " + " 0x0" + Convert.ToString(My4way_layout.currentK10Code[0], 16).ToUpper();
 
@@ -861,10 +861,10 @@ namespace dalleno
                     myFormInstance.checkBox7.Enabled = true;
                     myFormInstance.checkBox8.Enabled = true;
 
-                    myFormInstance.pictureBox1.Image = Image.FromFile(System.Environment.CurrentDirectory + @"\audiounav.jpg");
+                    myFormInstance.pictureBox1.Image = Image.FromFile(Path.Combine(System.Environment.CurrentDirectory, "audiounav.jpg"));
                     myFormInstance.currentM1Code = (int)keyCodeArray[0];
                     My4way_layout.currentK1Code[0] = (int)keyCodeArray[1];
-                    if (My4way_layout.currentK1Code[0] < 15)
+                    if (My4way_layout.currentK1Code[0] < 16)
                     {
                         myFormInstance.key1Btn.Text = "Volume " + "0x0" + Convert.ToString(My4way_layout.currentK1Code[0], 16).ToUpper();
 
@@ -880,7 +880,7 @@ namespace dalleno
                     this.copyMultipleKeyCode(My4way_layout.currentK1Code, Form1.multipleKeyCodeArray, 0);
                     myFormInstance.currentM2Code = (int)keyCodeArray[2];
                     My4way_layout.currentK2Code[0] = (int)keyCodeArray[3];
-                    if (My4way_layout.currentK2Code[0] < 15)
+                    if (My4way_layout.currentK2Code[0] < 16)
                     {
                         myFormInstance.key2Btn.Text = "Left " + "0x0" + Convert.ToString(My4way_layout.currentK2Code[0], 16).ToUpper();
 
@@ -892,7 +892,7 @@ namespace dalleno
                     this.copyMultipleKeyCode(My4way_layout.currentK2Code, Form1.multipleKeyCodeArray, 5);
                     myFormInstance.currentM3Code = (int)keyCodeArray[4];
                     My4way_layout.currentK3Code[0] = (int)keyCodeArray[5];
-                    if (My4way_layout.currentK3Code[0] < 15)
+                    if (My4way_layout.currentK3Code[0] < 16)
                     {
                         myFormInstance.key3Btn.Text = "Right " + "0x0" + Convert.ToString(My4way_layout.currentK3Code[0], 16).ToUpper();
 
@@ -906,7 +906,7 @@ namespace dalleno
                     this.copyMultipleKeyCode(My4way_layout.currentK3Code, Form1.multipleKeyCodeArray, 10);
                     myFormInstance.currentM4Code = (int)keyCodeArray[6];
                     My4way_layout.currentK4Code[0] = (int)keyCodeArray[7];
-                    if (My4way_layout.currentK4Code[0] < 15)
+                    if (My4way_layout.currentK4Code[0] < 16)
                     {
                         myFormInstance.key4Btn.Text = "Down " + "0x0" + Convert.ToString(My4way_layout.currentK4Code[0], 16).ToUpper();
 
@@ -920,7 +920,7 @@ namespace dalleno
                     this.copyMultipleKeyCode(My4way_layout.currentK4Code, Form1.multipleKeyCodeArray, 15);
                     myFormInstance.currentM5Code = (int)keyCodeArray[8];
                     My4way_layout.currentK5Code[0] = (int)keyCodeArray[9];
-                    if (My4way_layout.currentK5Code[0] < 15)
+                    if (My4way_layout.currentK5Code[0] < 16)
                     {
                         myFormInstance.key5Btn.Text = "Up " + "0x0" + Convert.ToString(My4way_layout.currentK5Code[0], 16).ToUpper();
 
@@ -934,7 +934,7 @@ namespace dalleno
                     this.copyMultipleKeyCode(My4way_layout.currentK5Code, Form1.multipleKeyCodeArray, 20);
                     myFormInstance.currentM6Code = (int)keyCodeArray[10];
                     My4way_layout.currentK6Code[0] = (int)keyCodeArray[11];
-                    if (My4way_layout.currentK6Code[0] < 15)
+                    if (My4way_layout.currentK6Code[0] < 16)
                     {
                         myFormInstance.key6Btn.Text = "Enter " + "0x0" + Convert.ToString(My4way_layout.currentK6Code[0], 16).ToUpper();
 
@@ -948,7 +948,7 @@ namespace dalleno
                     this.copyMultipleKeyCode(My4way_layout.currentK6Code, Form1.multipleKeyCodeArray, 25);
                     myFormInstance.currentM7Code = (int)keyCodeArray[12];
                     My4way_layout.currentK7Code[0] = (int)keyCodeArray[13];
-                    if (My4way_layout.currentK7Code[0] < 15)
+                    if (My4way_layout.currentK7Code[0] < 16)
                     {
                         myFormInstance.key7Btn.Text = "Horizontal " + " 0x0" + Convert.ToString(My4way_layout.currentK7Code[0], 16).ToUpper();
 
@@ -960,10 +960,9 @@ namespace dalleno
 
                     }
                     this.copyMultipleKeyCode(My4way_layout.currentK7Code, Form1.multipleKeyCodeArray, 30);
-                    short modifierBits = ModifierCodeToModifierBits((int)keyCodeArray[14]);
-                    myFormInstance.currentM8Code = modifierBits;
+                    myFormInstance.currentM8Code = (int)keyCodeArray[14];
                     My4way_layout.currentK8Code[0] = (int)keyCodeArray[15];
-                    if (My4way_layout.currentK8Code[0] < 15)
+                    if (My4way_layout.currentK8Code[0] < 16)
                     {
                         myFormInstance.key8Btn.Text = "Vertical " + " 0x0" + Convert.ToString(My4way_layout.currentK8Code[0], 16).ToUpper();
 
@@ -976,7 +975,7 @@ namespace dalleno
                     this.copyMultipleKeyCode(My4way_layout.currentK8Code, Form1.multipleKeyCodeArray, 35);
                     myFormInstance.currentM9Code = (int)keyCodeArray[16];
                     My4way_layout.currentK9Code[0] = (int)keyCodeArray[17];
-                    if (My4way_layout.currentK9Code[0] < 15)
+                    if (My4way_layout.currentK9Code[0] < 16)
                     {
                         myFormInstance.key9Btn.Text = "Jack IN " + " 0x0" + Convert.ToString(My4way_layout.currentK9Code[0], 16).ToUpper();
 
@@ -989,7 +988,7 @@ namespace dalleno
                     this.copyMultipleKeyCode(My4way_layout.currentK9Code, Form1.multipleKeyCodeArray, 40);
                     myFormInstance.currentM10Code = (int)keyCodeArray[18];
                     My4way_layout.currentK10Code[0] = (int)keyCodeArray[19];
-                    if (My4way_layout.currentK10Code[0] < 15)
+                    if (My4way_layout.currentK10Code[0] < 16)
                     {
                         myFormInstance.key10Btn.Text = "Jack OUT " + " 0x0" + Convert.ToString(My4way_layout.currentK10Code[0], 16).ToUpper();
 
@@ -1195,6 +1194,263 @@ namespace dalleno
             {
                 new bleFirmware().Show();
             }
+        }
+
+        /// <summary>
+        /// The keypad's layouts in the order of its layout index: 2 is the single-code table and
+        /// 5 the multi-code table, which button1_Click edits; the others are fixed.
+        /// </summary>
+        private static readonly string[] layoutArray = new string[]
+        {
+            "AudioNav - Layout 1",
+            "AudioNav - Layout 2",
+            "AudioNav - Code Table",
+            "AudioNav - Layout 3",
+            "AudioNav - Layout 4",
+            "AudioNav - Multi Code Table"
+        };
+
+        private const string cfgFileName = "USBAudioNavUtilityCfg.ini";
+
+        private void Form1_Load(object sender, EventArgs e)
+        {
+            this.button11_Click(sender, e);
+        }
+
+        /// <summary>
+        /// Scan: opens the keypad again and shows what it reports.
+        /// </summary>
+        private unsafe void button11_Click(object sender, EventArgs e)
+        {
+            if (Module1.hid_handle != null)
+            {
+                Module1.hid_exit_safely(Module1.hid_handle);
+            }
+            Module1.hid_handle = Module1.hid_open(Module1.KEYPAD_VID, Module1.KEYPAD_PID, null);
+            AddComboText(this, this.keypadTypeCbox, 0, 0, "");
+            foreach (string layout in layoutArray)
+            {
+                AddComboText(this, this.keypadTypeCbox, 0, 0, layout);
+            }
+            if (GetDeviceStatusMessage() != 0 || GetDeviceStatusMessage_2() != 0)
+            {
+                this.richTextBox1.Text = "No AudioNav keypad found.. Connect it and click on Scan For Device.";
+                this.btnBleFirmware.Visible = false;
+                EnableDisableFunctionButtons(false);
+                return;
+            }
+            this.richTextBox1.Text = "Product: " + Form1.productArray[this.productType] + "    Firmware Version: " + this.firmwareVersion + Environment.NewLine + "Serial Number: " + this.serialNumber;
+            AddComboText(this, this.keypadTypeCbox, 2, this.prev_keypadType_index, "");
+            AddComboText(this, this.ledBrightnessCbox, 2, this.prev_ledBrightness_index, "");
+            this.btnBleFirmware.Visible = this.ble_installed != 0;
+            EnableDisableFunctionButtons(true);
+        }
+
+        /// <summary>
+        /// Reads the keypad's status and both key tables. Returns 0 when the keypad answered.
+        /// </summary>
+        public int GetDeviceStatusMessage()
+        {
+            byte[] report = new byte[Module1.REPORT_LENGTH];
+            if (Module1.SendCommand(Module1.CMD_GET_STATUS, report) != 0)
+            {
+                return 1;
+            }
+            this.productType = report[Module1.STATUS_PRODUCT];
+            this.firmwareVersion = report[Module1.STATUS_FIRMWARE_MAJOR] + "." + report[Module1.STATUS_FIRMWARE_MINOR].ToString("D2");
+            this.serialNumber = BitConverter.ToUInt32(report, Module1.STATUS_SERIAL).ToString("D8");
+            this.temperature = report[Module1.STATUS_TEMPERATURE].ToString();
+            this.prev_ledBrightness_index = report[Module1.STATUS_BRIGHTNESS];
+            this.prev_keypadType_index = report[Module1.STATUS_LAYOUT];
+            Array.Copy(report, Module1.STATUS_KEY_CODES, Form1.keyCodeArray, 0, Module1.KEY_CODES_LENGTH);
+            if (Module1.SendCommand(Module1.CMD_GET_MULTI_CODES, report) != 0)
+            {
+                return 1;
+            }
+            Array.Copy(report, Module1.OFFSET_DATA, Form1.multipleKeyCodeArray, 0, Module1.MULTI_CODES_LENGTH);
+            return 0;
+        }
+
+        /// <summary>
+        /// Reads the keypad's TouchLess (BLE) parameters. Returns 0 when the keypad answered.
+        /// </summary>
+        public int GetDeviceStatusMessage_2()
+        {
+            byte[] report = new byte[Module1.REPORT_LENGTH];
+            if (Module1.SendCommand(Module1.CMD_GET_BLE, report) != 0)
+            {
+                return 1;
+            }
+            this.bleName = Encoding.ASCII.GetString(report, Module1.BLE_NAME, Module1.BLE_NAME_LENGTH).TrimEnd('\0');
+            this.bleManufacturerData = Encoding.ASCII.GetString(report, Module1.BLE_MANUFACTURER, Module1.BLE_MANUFACTURER_LENGTH).TrimEnd('\0');
+            this.blePowerLevel = ((sbyte)report[Module1.BLE_POWER]).ToString();
+            this.bleEnable = report[Module1.BLE_ENABLE];
+            this.ble_installed = report[Module1.BLE_INSTALLED];
+            return 0;
+        }
+
+        private void ledBrightnessCbox_SelectionChangeCommitted(object sender, EventArgs e)
+        {
+            this.prev_ledBrightness_index = this.ledBrightnessCbox.SelectedIndex;
+        }
+
+        private void keypadTypeCbox_SelectionChangeCommitted(object sender, EventArgs e)
+        {
+            this.prev_keypadType_index = this.keypadTypeCbox.SelectedIndex;
+        }
+
+        private void buzzerCbox_SelectionChangeCommitted(object sender, EventArgs e)
+        {
+        }
+
+        private void buzzerPeriodCbox_SelectionChangeCommitted(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// Save Changes: writes the brightness, the layout and both key tables to the keypad.
+        /// </summary>
+        private void button8_Click(object sender, EventArgs e)
+        {
+            byte[] settings = new byte[Module1.REPORT_LENGTH];
+            settings[Module1.STATUS_BRIGHTNESS] = (byte)this.prev_ledBrightness_index;
+            settings[Module1.STATUS_LAYOUT] = (byte)this.prev_keypadType_index;
+            Form1.keyCodeArray.CopyTo(settings, Module1.STATUS_KEY_CODES);
+            byte[] codes = new byte[Module1.REPORT_LENGTH];
+            Form1.multipleKeyCodeArray.CopyTo(codes, Module1.OFFSET_DATA);
+            if (Module1.SendCommand(Module1.CMD_SET_SETTINGS, settings) != 0 || Module1.SendCommand(Module1.CMD_SET_MULTI_CODES, codes) != 0)
+            {
+                MessageBox.Show("Save Changes-Unable to write to device.." + Environment.NewLine, "Nimbus AudioNav", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            }
+        }
+
+        /// <summary>
+        /// Reset To Factory Default: the keypad restores its defaults, then the window is scanned
+        /// again.
+        /// </summary>
+        private void button9_Click(object sender, EventArgs e)
+        {
+            if (Module1.SendCommand(Module1.CMD_FACTORY_DEFAULT, new byte[Module1.REPORT_LENGTH]) != 0)
+            {
+                MessageBox.Show("Reset To Factory Default-Unable to reach device.." + Environment.NewLine, "Nimbus AudioNav", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            }
+            this.button11_Click(sender, e);
+        }
+
+        /// <summary>
+        /// Export Cfg File.
+        /// </summary>
+        private void exitToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (this.folderBrowserDialog1.ShowDialog() == DialogResult.OK)
+            {
+                WriteCfgFile(Path.Combine(this.folderBrowserDialog1.SelectedPath, cfgFileName));
+            }
+        }
+
+        /// <summary>
+        /// Import Cfg File: the file's settings go into the window, ready for Save Changes.
+        /// </summary>
+        private void aboutStormUSBEncoderConfiguratorToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (this.openFileDialogBrowse.ShowDialog() == DialogResult.OK)
+            {
+                ReadCfgFile(this.openFileDialogBrowse.FileName);
+            }
+        }
+
+        /// <summary>
+        /// Reset From Configuration File: the file's settings are written to the keypad at once.
+        /// </summary>
+        private void button3_Click(object sender, EventArgs e)
+        {
+            if (this.openFileDialogBrowse.ShowDialog() == DialogResult.OK && ReadCfgFile(this.openFileDialogBrowse.FileName))
+            {
+                this.button8_Click(sender, e);
+                this.button11_Click(sender, e);
+            }
+        }
+
+        private void WriteCfgFile(string path)
+        {
+            File.WriteAllLines(path, new string[]
+            {
+                "LedBrightness=" + this.prev_ledBrightness_index,
+                "KeypadType=" + this.prev_keypadType_index,
+                "KeyCodes=" + BitConverter.ToString(Form1.keyCodeArray).Replace("-", ""),
+                "MultipleKeyCodes=" + BitConverter.ToString(Form1.multipleKeyCodeArray).Replace("-", "")
+            });
+        }
+
+        /// <summary>
+        /// Puts a configuration file's settings into the window. A file that lacks a setting or
+        /// holds a value out of range is refused with a message, and nothing changes.
+        /// </summary>
+        private bool ReadCfgFile(string path)
+        {
+            Dictionary<string, string> settings = new Dictionary<string, string>();
+            foreach (string line in File.ReadAllLines(path))
+            {
+                int equals = line.IndexOf('=');
+                if (equals > 0)
+                {
+                    settings[line.Substring(0, equals).Trim()] = line.Substring(equals + 1).Trim();
+                }
+            }
+            string brightnessText, layoutText, keyCodesText, multipleKeyCodesText;
+            int brightness, layout;
+            byte[] keyCodes = new byte[Form1.keyCodeArray.Length];
+            byte[] multipleKeyCodes = new byte[Form1.multipleKeyCodeArray.Length];
+            if (!settings.TryGetValue("LedBrightness", out brightnessText) || !int.TryParse(brightnessText, out brightness) || brightness < 0 || brightness >= this.ledBrightnessCbox.Items.Count ||
+                !settings.TryGetValue("KeypadType", out layoutText) || !int.TryParse(layoutText, out layout) || layout < 0 || layout >= layoutArray.Length ||
+                !settings.TryGetValue("KeyCodes", out keyCodesText) || !HexToBytes(keyCodesText, keyCodes) ||
+                !settings.TryGetValue("MultipleKeyCodes", out multipleKeyCodesText) || !HexToBytes(multipleKeyCodesText, multipleKeyCodes))
+            {
+                MessageBox.Show("Configuration file is not valid.." + Environment.NewLine + path, "Nimbus AudioNav", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return false;
+            }
+            this.prev_ledBrightness_index = brightness;
+            this.prev_keypadType_index = layout;
+            keyCodes.CopyTo(Form1.keyCodeArray, 0);
+            multipleKeyCodes.CopyTo(Form1.multipleKeyCodeArray, 0);
+            AddComboText(this, this.ledBrightnessCbox, 2, brightness, "");
+            AddComboText(this, this.keypadTypeCbox, 2, layout, "");
+            return true;
+        }
+
+        /// <summary>
+        /// Fills bytes from hex text of exactly two digits a byte; false for any other text.
+        /// </summary>
+        private static bool HexToBytes(string hex, byte[] bytes)
+        {
+            if (hex.Length != bytes.Length * 2)
+            {
+                return false;
+            }
+            for (int i = 0; i < bytes.Length; i++)
+            {
+                if (!byte.TryParse(hex.Substring(i * 2, 2), System.Globalization.NumberStyles.AllowHexSpecifier, null, out bytes[i]))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Restarts an open keypad in its bootloader and releases it, then opens the firmware
+        /// window for the product that selectProduct gives.
+        /// </summary>
+        private unsafe void btnLoadFirmware_MouseClick(object sender, MouseEventArgs e)
+        {
+            if (Module1.hid_handle != null)
+            {
+                Module1.SendCommand(Module1.CMD_ENTER_BOOTLOADER, new byte[Module1.REPORT_LENGTH]);
+                Module1.hid_exit_safely(Module1.hid_handle);
+            }
+            firmware_upgrade firmwareUpgrade = new firmware_upgrade();
+            firmwareUpgrade.selectProduct(selectProduct.get_selected_product());
+            firmwareUpgrade.Show();
         }
 
         /// <summary>
