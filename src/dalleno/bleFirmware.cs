@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 
 namespace dalleno
@@ -214,6 +215,54 @@ namespace dalleno
             {
                 this.backgroundWorkerCheckDevice.RunWorkerAsync();
             }
+        }
+
+        private void btnBrowse_Click(object sender, EventArgs e)
+        {
+            // Nothing else starts the upgrade once a file is chosen.
+            if (this.openFileDialogBrowse.ShowDialog() == DialogResult.OK)
+            {
+                this.filenameTextBox.Text = this.openFileDialogBrowse.FileName;
+                if (!this.backgroundWorker1.IsBusy)
+                {
+                    this.backgroundWorker1.RunWorkerAsync();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Sends the file to the keypad's BLE module in blocks over the HID link.
+        /// </summary>
+        private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
+        {
+            BackgroundWorker worker = sender as BackgroundWorker;
+            if (this.filenameTextBox.Text.Equals(""))
+            {
+                worker.ReportProgress(0, "No file specified\r\n");
+                e.Result = false;
+                return;
+            }
+            byte[] image = File.ReadAllBytes(this.filenameTextBox.Text);
+            this.lengthOfFile = image.Length;
+            worker.ReportProgress(0, "Sending " + this.lengthOfFile + " bytes\r\n");
+            for (int offset = 0; offset < this.lengthOfFile; offset += Module1.BLE_BLOCK_SIZE)
+            {
+                byte[] report = new byte[Module1.REPORT_LENGTH];
+                int length = Math.Min(Module1.BLE_BLOCK_SIZE, this.lengthOfFile - offset);
+                BitConverter.GetBytes(offset).CopyTo(report, Module1.BLOCK_OFFSET);
+                report[Module1.BLOCK_LENGTH] = (byte)length;
+                Array.Copy(image, offset, report, Module1.BLOCK_DATA, length);
+                this.status = (sbyte)Module1.SendCommand(Module1.CMD_BLE_FIRMWARE_BLOCK, report);
+                if (this.status != 0)
+                {
+                    worker.ReportProgress(offset * 100 / this.lengthOfFile, "BLE module refused the block at " + offset + "\r\n");
+                    e.Result = false;
+                    return;
+                }
+                worker.ReportProgress((offset + length) * 100 / this.lengthOfFile, "");
+            }
+            worker.ReportProgress(100, "BLE firmware sent\r\n");
+            e.Result = true;
         }
 
         private void backgroundWorkerCheckDevice_DoWork(object sender, DoWorkEventArgs e)

@@ -506,6 +506,76 @@ namespace dalleno
             System.GC.KeepAlive(this);
         }
 
+        private void btnBrowse_Click(object sender, System.EventArgs e)
+        {
+            if (openFileDialogBrowse.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            {
+                filenameTextBox.Text = openFileDialogBrowse.FileName;
+                btnUpgrade.Enabled = true;
+            }
+        }
+
+        /// <summary>
+        /// Opens device myDeviceIndex of myVID and myPID in its bootloader, programs the TI-TXT
+        /// file into it and restarts it. e.Result is true on success.
+        /// </summary>
+        private unsafe void CustomSelectedFirmware(string fileName, System.ComponentModel.BackgroundWorker worker, System.ComponentModel.DoWorkEventArgs e)
+        {
+            using (var context = new msclr.interop.marshal_context())
+            {
+                char* nativeFileName;
+                context._clean_up_list.AddLast(new msclr.interop.NativeStringHandle(&nativeFileName, fileName));
+
+                worker.ReportProgress(10, "Opening " + productArray[selectedProduct] + " device " + myDeviceIndex + "\r\n");
+                byte status = Module1.BSL_OpenDevice(System.Convert.ToUInt16(myVID.Replace("0x", ""), 16), System.Convert.ToUInt16(myPID.Replace("0x", ""), 16), System.Convert.ToUInt32(myDeviceIndex));
+                if (status == 0)
+                {
+                    worker.ReportProgress(20, "Programming " + fileName + "\r\n");
+                    startProgramTime = (uint)System.Environment.TickCount;
+                    status = Module1.BSL_ProgramTxtFile(nativeFileName);
+                    stopProgramTime = (uint)System.Environment.TickCount;
+                    totalProgramTime = stopProgramTime - startProgramTime;
+                }
+                if (status == 0)
+                {
+                    worker.ReportProgress(90, "Restarting " + productArray[selectedProduct] + "\r\n");
+                    status = Module1.BSL_ResetDevice();
+                }
+                if (status == 0)
+                {
+                    worker.ReportProgress(100, "Programmed in " + totalProgramTime + " ms\r\n");
+                    e.Result = true;
+                }
+                else
+                {
+                    worker.ReportProgress(0, "Bootloader error " + status + "\r\n");
+                    e.Result = false;
+                }
+            }
+        }
+
+        private void backgroundWorker1_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error == null && (bool)e.Result)
+            {
+                statusBox.AppendText("Firmware upgrade done\r\n");
+            }
+            else
+            {
+                statusBox.AppendText("Firmware upgrade failed\r\n");
+            }
+
+            // The bootloader leaves or stays, so the devices are counted again.
+            if (!backgroundWorkerCheckDevice.IsBusy)
+            {
+                backgroundWorkerCheckDevice.RunWorkerAsync();
+            }
+            else
+            {
+                scanDeviceAgain = true;
+            }
+        }
+
         private void btnUpgrade_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             var resources = new System.ComponentModel.ComponentResourceManager(typeof(firmware_upgrade));
