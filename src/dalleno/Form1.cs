@@ -1214,6 +1214,10 @@ namespace dalleno
 
         private void Form1_Load(object sender, EventArgs e)
         {
+            foreach (string layout in layoutArray)
+            {
+                AddComboText(this, this.keypadTypeCbox, 0, 0, layout);
+            }
             this.button11_Click(sender, e);
         }
 
@@ -1227,11 +1231,6 @@ namespace dalleno
                 Module1.hid_exit_safely(Module1.hid_handle);
             }
             Module1.hid_handle = Module1.hid_open(Module1.KEYPAD_VID, Module1.KEYPAD_PID, null);
-            AddComboText(this, this.keypadTypeCbox, 0, 0, "");
-            foreach (string layout in layoutArray)
-            {
-                AddComboText(this, this.keypadTypeCbox, 0, 0, layout);
-            }
             if (GetDeviceStatusMessage() != 0 || GetDeviceStatusMessage_2() != 0)
             {
                 this.richTextBox1.Text = "No AudioNav keypad found.. Connect it and click on Scan For Device.";
