@@ -236,7 +236,7 @@ internal static unsafe partial class Module1
     /// </summary>
     public static byte BSL_ProgramTxtFile(char* fileName)
     {
-        if (!bslDeviceOpen || !keypadInBootloader)
+        if (!bslDeviceOpen)
         {
             return BSL_ERROR_NO_DEVICE;
         }
