@@ -190,7 +190,7 @@ namespace dalleno
             this.backgroundWorkerCheckDevice.DoWork += new DoWorkEventHandler(this.backgroundWorkerCheckDevice_DoWork);
             this.backgroundWorkerCheckDevice.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.backgroundWorkerCheckDevice_RunWorkerCompleted);
             // The upgrade starts as soon as the form is constructed, before it is shown.
-            this.backgroundWorker1.RunWorkerAsync();
+            this.backgroundWorker1.RunWorkerAsync(this.filenameTextBox.Text);
         }
 
         private void backgroundWorker1_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -225,7 +225,7 @@ namespace dalleno
                 this.filenameTextBox.Text = this.openFileDialogBrowse.FileName;
                 if (!this.backgroundWorker1.IsBusy)
                 {
-                    this.backgroundWorker1.RunWorkerAsync();
+                    this.backgroundWorker1.RunWorkerAsync(this.filenameTextBox.Text);
                 }
             }
         }
@@ -236,13 +236,14 @@ namespace dalleno
         private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
         {
             BackgroundWorker worker = sender as BackgroundWorker;
-            if (this.filenameTextBox.Text.Equals(""))
+            string fileName = (string)e.Argument;
+            if (fileName.Equals(""))
             {
                 worker.ReportProgress(0, "No file specified\r\n");
                 e.Result = false;
                 return;
             }
-            byte[] image = File.ReadAllBytes(this.filenameTextBox.Text);
+            byte[] image = File.ReadAllBytes(fileName);
             this.lengthOfFile = image.Length;
             worker.ReportProgress(0, "Sending " + this.lengthOfFile + " bytes\r\n");
             for (int offset = 0; offset < this.lengthOfFile; offset += Module1.BLE_BLOCK_SIZE)
@@ -267,7 +268,7 @@ namespace dalleno
 
         private void backgroundWorkerCheckDevice_DoWork(object sender, DoWorkEventArgs e)
         {
-            this.statusBox.Text = "Starting\r\n";
+            this.Invoke(new MethodInvoker(() => this.statusBox.Text = "Starting\r\n"));
         }
 
         private void backgroundWorkerCheckDevice_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)

@@ -445,11 +445,11 @@ namespace dalleno
         {
             var my_backgroundWorker = sender as System.ComponentModel.BackgroundWorker;
 
-            // This reads a control from the worker thread; an empty path reports a message and
-            // returns false instead of starting the upgrade.
-            if (!filenameTextBox.Text.Equals(""))
+            // The path comes from the text box through RunWorkerAsync; an empty path reports a
+            // message and returns false instead of starting the upgrade.
+            if (!((string)e.Argument).Equals(""))
             {
-                CustomSelectedFirmware(filenameTextBox.Text, my_backgroundWorker, e);
+                CustomSelectedFirmware((string)e.Argument, my_backgroundWorker, e);
             }
             else
             {
@@ -585,7 +585,7 @@ namespace dalleno
             btnUpgrade.Enabled = false;
             statusBox.Text = "Starting\r\n";
 
-            backgroundWorker1.RunWorkerAsync();
+            backgroundWorker1.RunWorkerAsync(filenameTextBox.Text);
             System.GC.KeepAlive(this);
         }
 

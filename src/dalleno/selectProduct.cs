@@ -28,15 +28,17 @@ namespace dalleno
 
         public static int get_selected_product()
         {
-            selectProduct sp = new selectProduct();
-            // Any result other than OK, including Cancel or closing the window, yields 2.
-            if (sp.ShowDialog() == DialogResult.OK)
+            using (selectProduct sp = new selectProduct())
             {
-                return sp.GetResult();
-            }
-            else
-            {
-                return 2;
+                // Any result other than OK, including Cancel or closing the window, yields 2.
+                if (sp.ShowDialog() == DialogResult.OK)
+                {
+                    return sp.GetResult();
+                }
+                else
+                {
+                    return 2;
+                }
             }
         }
 

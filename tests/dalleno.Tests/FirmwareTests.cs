@@ -64,6 +64,8 @@ namespace dalleno.Tests
         [Fact]
         public void BleFirmwareReachesTheKeypadsBleModule()
         {
+            // As under a debugger: a control touched from a worker thread throws.
+            Control.CheckForIllegalCrossThreadCalls = true;
             Form1 form = Ui.ShowMain(() => Module1.bleInstalled = false);
             Assert.False(Ui.Get<Button>(form, "btnBleFirmware").Visible);
             Module1.bleInstalled = true;
