@@ -6,7 +6,7 @@ using System.Windows.Forms;
 namespace dalleno
 {
     /// <summary>
-    /// The TouchLess (BLE) settings that Form1.btnModifyBleName_Click hands on, shown for editing
+    /// The TouchLess (BLE) settings that Form1.btnModifyBleParam_Click hands on, shown for editing
     /// and saved to the keypad.
     /// </summary>
     public class Bluetooth : Form

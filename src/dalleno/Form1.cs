@@ -69,12 +69,12 @@ namespace dalleno
             this.button2 = new Button();
             this.btnLoadFirmware = new Button();
             this.menuStrip1 = new MenuStrip();
-            this.helpToolStripMenuItem = new ToolStripMenuItem();
-            this.aboutStormUSBEncoderConfiguratorToolStripMenuItem = new ToolStripMenuItem();
+            this.fileToolStripMenuItem = new ToolStripMenuItem();
+            this.importCfgFileToolStripMenuItem = new ToolStripMenuItem();
+            this.exportCfgFileToolStripMenuItem = new ToolStripMenuItem();
             this.exitToolStripMenuItem = new ToolStripMenuItem();
-            this.exitToolStripMenuItem1 = new ToolStripMenuItem();
-            this.helpToolStripMenuItem1 = new ToolStripMenuItem();
-            this.aboutStormUSBEncoderConfiguratorToolStripMenuItem1 = new ToolStripMenuItem();
+            this.helpToolStripMenuItem = new ToolStripMenuItem();
+            this.aboutToolStripMenuItem = new ToolStripMenuItem();
             this.statusStrip1 = new StatusStrip();
             this.richTextBox1 = new RichTextBox();
             this.button3 = new Button();
@@ -289,8 +289,8 @@ namespace dalleno
 
             this.menuStrip1.Items.AddRange(new ToolStripItem[]
             {
-                this.helpToolStripMenuItem,
-                this.helpToolStripMenuItem1
+                this.fileToolStripMenuItem,
+                this.helpToolStripMenuItem
             });
             this.menuStrip1.Location = new Point(0, 0);
             this.menuStrip1.Name = "menuStrip1";
@@ -299,43 +299,43 @@ namespace dalleno
             this.menuStrip1.TabIndex = 27;
             this.menuStrip1.Text = "menuStrip1";
 
-            this.helpToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[]
+            this.fileToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[]
             {
-                this.aboutStormUSBEncoderConfiguratorToolStripMenuItem,
-                this.exitToolStripMenuItem,
-                this.exitToolStripMenuItem1
+                this.importCfgFileToolStripMenuItem,
+                this.exportCfgFileToolStripMenuItem,
+                this.exitToolStripMenuItem
             });
-            this.helpToolStripMenuItem.Name = "helpToolStripMenuItem";
-            this.helpToolStripMenuItem.Size = new Size(37, 20);
-            this.helpToolStripMenuItem.Text = "File";
+            this.fileToolStripMenuItem.Name = "fileToolStripMenuItem";
+            this.fileToolStripMenuItem.Size = new Size(37, 20);
+            this.fileToolStripMenuItem.Text = "File";
 
-            this.aboutStormUSBEncoderConfiguratorToolStripMenuItem.Name = "aboutStormUSBEncoderConfiguratorToolStripMenuItem";
-            this.aboutStormUSBEncoderConfiguratorToolStripMenuItem.Size = new Size(153, 22);
-            this.aboutStormUSBEncoderConfiguratorToolStripMenuItem.Text = "Import Cfg File";
-            this.aboutStormUSBEncoderConfiguratorToolStripMenuItem.Click += new EventHandler(this.aboutStormUSBEncoderConfiguratorToolStripMenuItem_Click);
+            this.importCfgFileToolStripMenuItem.Name = "importCfgFileToolStripMenuItem";
+            this.importCfgFileToolStripMenuItem.Size = new Size(153, 22);
+            this.importCfgFileToolStripMenuItem.Text = "Import Cfg File";
+            this.importCfgFileToolStripMenuItem.Click += new EventHandler(this.importCfgFileToolStripMenuItem_Click);
+
+            this.exportCfgFileToolStripMenuItem.Name = "exportCfgFileToolStripMenuItem";
+            this.exportCfgFileToolStripMenuItem.Size = new Size(153, 22);
+            this.exportCfgFileToolStripMenuItem.Text = "Export Cfg File";
+            this.exportCfgFileToolStripMenuItem.Click += new EventHandler(this.exportCfgFileToolStripMenuItem_Click);
 
             this.exitToolStripMenuItem.Name = "exitToolStripMenuItem";
             this.exitToolStripMenuItem.Size = new Size(153, 22);
-            this.exitToolStripMenuItem.Text = "Export Cfg File";
+            this.exitToolStripMenuItem.Text = "Exit";
             this.exitToolStripMenuItem.Click += new EventHandler(this.exitToolStripMenuItem_Click);
 
-            this.exitToolStripMenuItem1.Name = "exitToolStripMenuItem1";
-            this.exitToolStripMenuItem1.Size = new Size(153, 22);
-            this.exitToolStripMenuItem1.Text = "Exit";
-            this.exitToolStripMenuItem1.Click += new EventHandler(this.exitToolStripMenuItem1_Click);
-
-            this.helpToolStripMenuItem1.DropDownItems.AddRange(new ToolStripItem[]
+            this.helpToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[]
             {
-                this.aboutStormUSBEncoderConfiguratorToolStripMenuItem1
+                this.aboutToolStripMenuItem
             });
-            this.helpToolStripMenuItem1.Name = "helpToolStripMenuItem1";
-            this.helpToolStripMenuItem1.Size = new Size(44, 20);
-            this.helpToolStripMenuItem1.Text = "Help";
+            this.helpToolStripMenuItem.Name = "helpToolStripMenuItem";
+            this.helpToolStripMenuItem.Size = new Size(44, 20);
+            this.helpToolStripMenuItem.Text = "Help";
 
-            this.aboutStormUSBEncoderConfiguratorToolStripMenuItem1.Name = "aboutStormUSBEncoderConfiguratorToolStripMenuItem1";
-            this.aboutStormUSBEncoderConfiguratorToolStripMenuItem1.Size = new Size(274, 22);
-            this.aboutStormUSBEncoderConfiguratorToolStripMenuItem1.Text = "About AudioNav Configuration Utility";
-            this.aboutStormUSBEncoderConfiguratorToolStripMenuItem1.Click += new EventHandler(this.aboutStormUSBEncoderConfiguratorToolStripMenuItem1_Click);
+            this.aboutToolStripMenuItem.Name = "aboutToolStripMenuItem";
+            this.aboutToolStripMenuItem.Size = new Size(274, 22);
+            this.aboutToolStripMenuItem.Text = "About AudioNav Configuration Utility";
+            this.aboutToolStripMenuItem.Click += new EventHandler(this.aboutToolStripMenuItem_Click);
 
             this.statusStrip1.Location = new Point(0, 462);
             this.statusStrip1.Name = "statusStrip1";
@@ -436,7 +436,7 @@ namespace dalleno
             this.btnModifyBleParam.TabIndex = 34;
             this.btnModifyBleParam.Text = "TouchLess Settings";
             this.btnModifyBleParam.UseVisualStyleBackColor = true;
-            this.btnModifyBleParam.Click += new EventHandler(this.btnModifyBleName_Click);
+            this.btnModifyBleParam.Click += new EventHandler(this.btnModifyBleParam_Click);
 
             this.btnBleFirmware.Font = new Font("Microsoft Sans Serif", 14.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.btnBleFirmware.Location = new Point(332, 325);
@@ -1095,7 +1095,7 @@ namespace dalleno
             return text;
         }
 
-        private void aboutStormUSBEncoderConfiguratorToolStripMenuItem1_Click(object sender, EventArgs e)
+        private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
         {
             about form = new about();
             // Opens the About box at this form's top-left corner.
@@ -1155,7 +1155,7 @@ namespace dalleno
         /// <summary>
         /// Same shutdown order as the Exit button: release the HID handle first, then exit.
         /// </summary>
-        private unsafe void exitToolStripMenuItem1_Click(object sender, EventArgs e)
+        private unsafe void exitToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (Module1.hid_handle != null)
             {
@@ -1167,10 +1167,10 @@ namespace dalleno
         {
         }
 
-        private void btnModifyBleName_Click(object sender, EventArgs e)
+        private void btnModifyBleParam_Click(object sender, EventArgs e)
         {
             // Bluetooth
-                if (GetDeviceStatusMessage_2() != 0 )
+                if (GetBleStatusMessage() != 0 )
                 {
                     MessageBox.Show("Bluetooth Parameter-Unable to get device status.." + Environment.NewLine, "Nimbus AudioNav", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
@@ -1231,7 +1231,7 @@ namespace dalleno
                 Module1.hid_exit_safely(Module1.hid_handle);
             }
             Module1.hid_handle = Module1.hid_open(Module1.KEYPAD_VID, Module1.KEYPAD_PID, null);
-            if (GetDeviceStatusMessage() != 0 || GetDeviceStatusMessage_2() != 0)
+            if (GetDeviceStatusMessage() != 0 || GetBleStatusMessage() != 0)
             {
                 this.richTextBox1.Text = "No AudioNav keypad found.. Connect it and click on Scan For Device.";
                 this.btnBleFirmware.Visible = false;
@@ -1273,7 +1273,7 @@ namespace dalleno
         /// <summary>
         /// Reads the keypad's TouchLess (BLE) parameters. Returns 0 when the keypad answered.
         /// </summary>
-        public int GetDeviceStatusMessage_2()
+        public int GetBleStatusMessage()
         {
             byte[] report = new byte[Module1.REPORT_LENGTH];
             if (Module1.SendCommand(Module1.CMD_GET_BLE, report) != 0)
@@ -1339,7 +1339,7 @@ namespace dalleno
         /// <summary>
         /// Export Cfg File.
         /// </summary>
-        private void exitToolStripMenuItem_Click(object sender, EventArgs e)
+        private void exportCfgFileToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (this.folderBrowserDialog1.ShowDialog() == DialogResult.OK)
             {
@@ -1350,7 +1350,7 @@ namespace dalleno
         /// <summary>
         /// Import Cfg File: the file's settings go into the window, ready for Save Changes.
         /// </summary>
-        private void aboutStormUSBEncoderConfiguratorToolStripMenuItem_Click(object sender, EventArgs e)
+        private void importCfgFileToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (this.openFileDialogBrowse.ShowDialog() == DialogResult.OK)
             {
@@ -1475,13 +1475,13 @@ namespace dalleno
 
         private MenuStrip menuStrip1;
 
+        private ToolStripMenuItem fileToolStripMenuItem;
+
+        private ToolStripMenuItem importCfgFileToolStripMenuItem;
+
         private ToolStripMenuItem helpToolStripMenuItem;
 
-        private ToolStripMenuItem aboutStormUSBEncoderConfiguratorToolStripMenuItem;
-
-        private ToolStripMenuItem helpToolStripMenuItem1;
-
-        private ToolStripMenuItem aboutStormUSBEncoderConfiguratorToolStripMenuItem1;
+        private ToolStripMenuItem aboutToolStripMenuItem;
 
         private StatusStrip statusStrip1;
 
@@ -1489,11 +1489,11 @@ namespace dalleno
 
         private Button button3;
 
-        private ToolStripMenuItem exitToolStripMenuItem;
+        private ToolStripMenuItem exportCfgFileToolStripMenuItem;
 
         private OpenFileDialog openFileDialogBrowse;
 
-        private ToolStripMenuItem exitToolStripMenuItem1;
+        private ToolStripMenuItem exitToolStripMenuItem;
 
         private FolderBrowserDialog folderBrowserDialog1;
 

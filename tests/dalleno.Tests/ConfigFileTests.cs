@@ -17,7 +17,7 @@ namespace dalleno.Tests
         {
             string folder = NewFolder();
             Ui.Get<FolderBrowserDialog>(form, "folderBrowserDialog1").SelectedPath = folder;
-            Ui.Answering(DialogResult.OK, () => Ui.ClickMenu(form, "exitToolStripMenuItem"));
+            Ui.Answering(DialogResult.OK, () => Ui.ClickMenu(form, "exportCfgFileToolStripMenuItem"));
             return Path.Combine(folder, "USBAudioNavUtilityCfg.ini");
         }
 
@@ -64,7 +64,7 @@ namespace dalleno.Tests
             });
             Pick(form, file);
 
-            Ui.Answering(DialogResult.OK, () => Ui.ClickMenu(form, "aboutStormUSBEncoderConfiguratorToolStripMenuItem"));
+            Ui.Answering(DialogResult.OK, () => Ui.ClickMenu(form, "importCfgFileToolStripMenuItem"));
             Assert.Equal(1, Ui.Get<ComboBox>(form, "ledBrightnessCbox").SelectedIndex);
             Assert.Equal(4, Ui.Get<ComboBox>(form, "keypadTypeCbox").SelectedIndex);
             Assert.Equal(5, Module1.ledBrightness);
@@ -90,7 +90,7 @@ namespace dalleno.Tests
             byte[] keyCodes = (byte[])Form1.keyCodeArray.Clone();
             Pick(form, file);
 
-            var messages = Ui.Answering(DialogResult.OK, () => Ui.ClickMenu(form, "aboutStormUSBEncoderConfiguratorToolStripMenuItem"));
+            var messages = Ui.Answering(DialogResult.OK, () => Ui.ClickMenu(form, "importCfgFileToolStripMenuItem"));
 
             Assert.Contains(messages, message => message.Contains("Configuration file is not valid"));
             Assert.Equal(5, Ui.Get<ComboBox>(form, "ledBrightnessCbox").SelectedIndex);

@@ -89,7 +89,7 @@ namespace dalleno.Tests
             Assert.True(form.IsDisposed || !form.Visible);
 
             form = Ui.ShowMain();
-            Ui.ClickMenu(form, "exitToolStripMenuItem1");
+            Ui.ClickMenu(form, "exitToolStripMenuItem");
             Assert.True(Module1.hid_handle == null);
             Assert.True(form.IsDisposed || !form.Visible);
         }
