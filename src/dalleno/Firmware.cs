@@ -1,4 +1,3 @@
-using System;
 using System.Windows.Forms;
 
 namespace dalleno
@@ -19,7 +18,7 @@ namespace dalleno
                     // Nothing shown assigns components, so this null check is needed.
                     if (components != null)
                     {
-                        ((IDisposable)components).Dispose();
+                        components.Dispose();
                     }
                 }
                 finally

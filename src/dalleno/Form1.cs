@@ -19,10 +19,9 @@ namespace dalleno
         static Form1()
         {
             Form1.prev_local_volume = new int[3];
-            string[] array = new string[] { "5Way Keypad", "6Way Keypad", "8Way Keypad" };
-            Form1.keypadArray = array;
+            Form1.keypadArray = new string[] { "5Way Keypad", "6Way Keypad", "8Way Keypad" };
             // Index 0 is a blank placeholder, so the named products start at index 1.
-            string[] array2 = new string[]
+            Form1.productArray = new string[]
             {
                 "          ",
                 "AudioNav(169)",
@@ -37,9 +36,8 @@ namespace dalleno
                 "AudioNav(168)",
                 "450 Encoder"
             };
-            Form1.productArray = array2;
-            Form1.keyCodeArray = new byte[32];
-            Form1.multipleKeyCodeArray = new byte[50];
+            Form1.keyCodeArray = new byte[Module1.KEY_CODES_LENGTH];
+            Form1.multipleKeyCodeArray = new byte[Module1.MULTI_CODES_LENGTH];
             Form1.configArray = new string[3];
         }
         public Form1()
@@ -536,10 +534,9 @@ namespace dalleno
         /// </summary>
         private void copyMultipleKeyCode(int[] currentCode, byte[] multipleCodeArray, int offset)
         {
-            uint num = 5u;
-            for (int i = 1; i <= (int)num; i++)
+            for (int i = 1; i <= 5; i++)
             {
-                currentCode[i] = (int)multipleCodeArray[offset - 1 + i];
+                currentCode[i] = multipleCodeArray[offset - 1 + i];
             }
         }
         /// <summary>
@@ -606,14 +603,12 @@ namespace dalleno
                 My4way_layout myFormInstance = new My4way_layout();
                 // Passes the layout index on so that the table form knows which layout it is
                 // editing.
-                myFormInstance.keypadTypeSelected = (int)this.prev_keypadType_index;
-
-                int num = (int)this.prev_keypadType_index;
+                myFormInstance.keypadTypeSelected = this.prev_keypadType_index;
 
                 // Index 2 is the single-code layout. Modifiers are shown as index values, the
                 // extra-code inputs and check boxes are disabled, and only slot 0 of each key
                 // array is filled.
-                if (num == 2) // AudioNav layout
+                if (this.prev_keypadType_index == 2) // AudioNav layout
                 {
                     // Image.FromFile resolves against the process's current directory, not the
                     // executable folder. If the picture is missing there, it throws
@@ -653,13 +648,11 @@ namespace dalleno
                     myFormInstance.checkBox8.Enabled = false;
 
 
-                    short modifierBits;
-                    modifierBits = ModifierCodeToModifierBits((int)keyCodeArray[0]);
-                    myFormInstance.currentM1Code = modifierBits;
+                    myFormInstance.currentM1Code = ModifierCodeToModifierBits(keyCodeArray[0]);
                     // currentK1Code and its siblings are reached through the type name, so they
                     // are static. Every layout form shares them, and each opening of the table
                     // overwrites them.
-                    My4way_layout.currentK1Code[0] = (int)keyCodeArray[1];
+                    My4way_layout.currentK1Code[0] = keyCodeArray[1];
                     // Values below 16 get an extra leading zero so that short codes show two hex
                     // digits. For example, 10 shows as "0x0A" and 30 shows as "0x1E".
                     if (My4way_layout.currentK1Code[0] < 16)
@@ -675,9 +668,8 @@ namespace dalleno
 
 
 
-                    modifierBits = ModifierCodeToModifierBits((int)keyCodeArray[2]);
-                    myFormInstance.currentM2Code = modifierBits;
-                    My4way_layout.currentK2Code[0] = (int)keyCodeArray[3];
+                    myFormInstance.currentM2Code = ModifierCodeToModifierBits(keyCodeArray[2]);
+                    My4way_layout.currentK2Code[0] = keyCodeArray[3];
                     if (My4way_layout.currentK2Code[0] < 16)
                     {
                         myFormInstance.key2Btn.Text = "Left " + "0x0" + Convert.ToString(My4way_layout.currentK2Code[0], 16).ToUpper();
@@ -691,9 +683,8 @@ namespace dalleno
                     }
 
 
-                    modifierBits = ModifierCodeToModifierBits((int)keyCodeArray[4]);
-                    myFormInstance.currentM3Code = modifierBits;
-                    My4way_layout.currentK3Code[0] = (int)keyCodeArray[5];
+                    myFormInstance.currentM3Code = ModifierCodeToModifierBits(keyCodeArray[4]);
+                    My4way_layout.currentK3Code[0] = keyCodeArray[5];
                     if (My4way_layout.currentK3Code[0] < 16)
                     {
                         myFormInstance.key3Btn.Text = "Right " + "0x0" + Convert.ToString(My4way_layout.currentK3Code[0], 16).ToUpper();
@@ -706,9 +697,8 @@ namespace dalleno
 
                     }
 
-                    modifierBits = ModifierCodeToModifierBits((int)keyCodeArray[6]);
-                    myFormInstance.currentM4Code = modifierBits;
-                    My4way_layout.currentK4Code[0] = (int)keyCodeArray[7];
+                    myFormInstance.currentM4Code = ModifierCodeToModifierBits(keyCodeArray[6]);
+                    My4way_layout.currentK4Code[0] = keyCodeArray[7];
                     if (My4way_layout.currentK4Code[0] < 16)
                     {
                         myFormInstance.key4Btn.Text = "Down " + "0x0" + Convert.ToString(My4way_layout.currentK4Code[0], 16).ToUpper();
@@ -722,9 +712,8 @@ namespace dalleno
                     }
 
 
-                    modifierBits = ModifierCodeToModifierBits((int)keyCodeArray[8]);
-                    myFormInstance.currentM5Code = modifierBits;
-                    My4way_layout.currentK5Code[0] = (int)keyCodeArray[9];
+                    myFormInstance.currentM5Code = ModifierCodeToModifierBits(keyCodeArray[8]);
+                    My4way_layout.currentK5Code[0] = keyCodeArray[9];
                     if (My4way_layout.currentK5Code[0] < 16)
                     {
                         myFormInstance.key5Btn.Text = "Up " + "0x0" + Convert.ToString(My4way_layout.currentK5Code[0], 16).ToUpper();
@@ -738,9 +727,8 @@ namespace dalleno
                     }
 
 
-                    modifierBits = ModifierCodeToModifierBits((int)keyCodeArray[10]);
-                    myFormInstance.currentM6Code = modifierBits;
-                    My4way_layout.currentK6Code[0] = (int)keyCodeArray[11];
+                    myFormInstance.currentM6Code = ModifierCodeToModifierBits(keyCodeArray[10]);
+                    My4way_layout.currentK6Code[0] = keyCodeArray[11];
                     if (My4way_layout.currentK6Code[0] < 16)
                     {
                         myFormInstance.key6Btn.Text = "Enter " + "0x0" + Convert.ToString(My4way_layout.currentK6Code[0], 16).ToUpper();
@@ -756,9 +744,8 @@ namespace dalleno
 
 
 
-                    modifierBits = ModifierCodeToModifierBits((int)keyCodeArray[12]);
-                    myFormInstance.currentM7Code = modifierBits;
-                    My4way_layout.currentK7Code[0] = (int)keyCodeArray[13];
+                    myFormInstance.currentM7Code = ModifierCodeToModifierBits(keyCodeArray[12]);
+                    My4way_layout.currentK7Code[0] = keyCodeArray[13];
                     if (My4way_layout.currentK7Code[0] < 16)
                     {
                         myFormInstance.key7Btn.Text = "Horizontal " + " 0x0" + Convert.ToString(My4way_layout.currentK7Code[0], 16).ToUpper();
@@ -773,9 +760,8 @@ namespace dalleno
 
 
 
-                    modifierBits = ModifierCodeToModifierBits((int)keyCodeArray[14]);
-                    myFormInstance.currentM8Code = modifierBits;
-                    My4way_layout.currentK8Code[0] = (int)keyCodeArray[15];
+                    myFormInstance.currentM8Code = ModifierCodeToModifierBits(keyCodeArray[14]);
+                    My4way_layout.currentK8Code[0] = keyCodeArray[15];
                     if (My4way_layout.currentK8Code[0] < 16)
                     {
                         myFormInstance.key8Btn.Text = "Vertical " + " 0x0" + Convert.ToString(My4way_layout.currentK8Code[0], 16).ToUpper();
@@ -788,9 +774,8 @@ namespace dalleno
                     }
 
 
-                    modifierBits = ModifierCodeToModifierBits((int)keyCodeArray[16]);
-                    myFormInstance.currentM9Code = modifierBits;
-                    My4way_layout.currentK9Code[0] = (int)keyCodeArray[17];
+                    myFormInstance.currentM9Code = ModifierCodeToModifierBits(keyCodeArray[16]);
+                    My4way_layout.currentK9Code[0] = keyCodeArray[17];
                     if (My4way_layout.currentK9Code[0] < 16)
                     {
                         myFormInstance.key9Btn.Text = "Jack IN " + " 0x0" + Convert.ToString(My4way_layout.currentK9Code[0], 16).ToUpper();
@@ -803,9 +788,8 @@ namespace dalleno
                     }
 
 
-                    modifierBits = ModifierCodeToModifierBits((int)keyCodeArray[18]);
-                    myFormInstance.currentM10Code = modifierBits;
-                    My4way_layout.currentK10Code[0] = (int)keyCodeArray[19];
+                    myFormInstance.currentM10Code = ModifierCodeToModifierBits(keyCodeArray[18]);
+                    My4way_layout.currentK10Code[0] = keyCodeArray[19];
                     if (My4way_layout.currentK10Code[0] < 16)
                     {
                         myFormInstance.key10Btn.Text = "Jack OUT " + " 0x0" + Convert.ToString(My4way_layout.currentK10Code[0], 16).ToUpper();
@@ -821,7 +805,7 @@ namespace dalleno
                     myFormInstance.Show(this);
 
                 }
-                else if ( num == 5)
+                else if ( this.prev_keypadType_index == 5)
                 {
 
                     myFormInstance.textBox2.Enabled = true;
@@ -862,8 +846,8 @@ namespace dalleno
                     myFormInstance.checkBox8.Enabled = true;
 
                     myFormInstance.pictureBox1.Image = Image.FromFile(Path.Combine(System.Environment.CurrentDirectory, "audiounav.jpg"));
-                    myFormInstance.currentM1Code = (int)keyCodeArray[0];
-                    My4way_layout.currentK1Code[0] = (int)keyCodeArray[1];
+                    myFormInstance.currentM1Code = keyCodeArray[0];
+                    My4way_layout.currentK1Code[0] = keyCodeArray[1];
                     if (My4way_layout.currentK1Code[0] < 16)
                     {
                         myFormInstance.key1Btn.Text = "Volume " + "0x0" + Convert.ToString(My4way_layout.currentK1Code[0], 16).ToUpper();
@@ -878,8 +862,8 @@ namespace dalleno
                     // Key 1's extra codes start at offset 0. Each following key moves the offset
                     // on by 5.
                     this.copyMultipleKeyCode(My4way_layout.currentK1Code, Form1.multipleKeyCodeArray, 0);
-                    myFormInstance.currentM2Code = (int)keyCodeArray[2];
-                    My4way_layout.currentK2Code[0] = (int)keyCodeArray[3];
+                    myFormInstance.currentM2Code = keyCodeArray[2];
+                    My4way_layout.currentK2Code[0] = keyCodeArray[3];
                     if (My4way_layout.currentK2Code[0] < 16)
                     {
                         myFormInstance.key2Btn.Text = "Left " + "0x0" + Convert.ToString(My4way_layout.currentK2Code[0], 16).ToUpper();
@@ -890,8 +874,8 @@ namespace dalleno
                         myFormInstance.key2Btn.Text = "Left " + "0x" + Convert.ToString(My4way_layout.currentK2Code[0], 16).ToUpper();
                     }
                     this.copyMultipleKeyCode(My4way_layout.currentK2Code, Form1.multipleKeyCodeArray, 5);
-                    myFormInstance.currentM3Code = (int)keyCodeArray[4];
-                    My4way_layout.currentK3Code[0] = (int)keyCodeArray[5];
+                    myFormInstance.currentM3Code = keyCodeArray[4];
+                    My4way_layout.currentK3Code[0] = keyCodeArray[5];
                     if (My4way_layout.currentK3Code[0] < 16)
                     {
                         myFormInstance.key3Btn.Text = "Right " + "0x0" + Convert.ToString(My4way_layout.currentK3Code[0], 16).ToUpper();
@@ -904,8 +888,8 @@ namespace dalleno
 
                     }
                     this.copyMultipleKeyCode(My4way_layout.currentK3Code, Form1.multipleKeyCodeArray, 10);
-                    myFormInstance.currentM4Code = (int)keyCodeArray[6];
-                    My4way_layout.currentK4Code[0] = (int)keyCodeArray[7];
+                    myFormInstance.currentM4Code = keyCodeArray[6];
+                    My4way_layout.currentK4Code[0] = keyCodeArray[7];
                     if (My4way_layout.currentK4Code[0] < 16)
                     {
                         myFormInstance.key4Btn.Text = "Down " + "0x0" + Convert.ToString(My4way_layout.currentK4Code[0], 16).ToUpper();
@@ -918,8 +902,8 @@ namespace dalleno
 
                     }
                     this.copyMultipleKeyCode(My4way_layout.currentK4Code, Form1.multipleKeyCodeArray, 15);
-                    myFormInstance.currentM5Code = (int)keyCodeArray[8];
-                    My4way_layout.currentK5Code[0] = (int)keyCodeArray[9];
+                    myFormInstance.currentM5Code = keyCodeArray[8];
+                    My4way_layout.currentK5Code[0] = keyCodeArray[9];
                     if (My4way_layout.currentK5Code[0] < 16)
                     {
                         myFormInstance.key5Btn.Text = "Up " + "0x0" + Convert.ToString(My4way_layout.currentK5Code[0], 16).ToUpper();
@@ -932,8 +916,8 @@ namespace dalleno
 
                     }
                     this.copyMultipleKeyCode(My4way_layout.currentK5Code, Form1.multipleKeyCodeArray, 20);
-                    myFormInstance.currentM6Code = (int)keyCodeArray[10];
-                    My4way_layout.currentK6Code[0] = (int)keyCodeArray[11];
+                    myFormInstance.currentM6Code = keyCodeArray[10];
+                    My4way_layout.currentK6Code[0] = keyCodeArray[11];
                     if (My4way_layout.currentK6Code[0] < 16)
                     {
                         myFormInstance.key6Btn.Text = "Enter " + "0x0" + Convert.ToString(My4way_layout.currentK6Code[0], 16).ToUpper();
@@ -946,8 +930,8 @@ namespace dalleno
 
                     }
                     this.copyMultipleKeyCode(My4way_layout.currentK6Code, Form1.multipleKeyCodeArray, 25);
-                    myFormInstance.currentM7Code = (int)keyCodeArray[12];
-                    My4way_layout.currentK7Code[0] = (int)keyCodeArray[13];
+                    myFormInstance.currentM7Code = keyCodeArray[12];
+                    My4way_layout.currentK7Code[0] = keyCodeArray[13];
                     if (My4way_layout.currentK7Code[0] < 16)
                     {
                         myFormInstance.key7Btn.Text = "Horizontal " + " 0x0" + Convert.ToString(My4way_layout.currentK7Code[0], 16).ToUpper();
@@ -960,8 +944,8 @@ namespace dalleno
 
                     }
                     this.copyMultipleKeyCode(My4way_layout.currentK7Code, Form1.multipleKeyCodeArray, 30);
-                    myFormInstance.currentM8Code = (int)keyCodeArray[14];
-                    My4way_layout.currentK8Code[0] = (int)keyCodeArray[15];
+                    myFormInstance.currentM8Code = keyCodeArray[14];
+                    My4way_layout.currentK8Code[0] = keyCodeArray[15];
                     if (My4way_layout.currentK8Code[0] < 16)
                     {
                         myFormInstance.key8Btn.Text = "Vertical " + " 0x0" + Convert.ToString(My4way_layout.currentK8Code[0], 16).ToUpper();
@@ -973,8 +957,8 @@ namespace dalleno
 
                     }
                     this.copyMultipleKeyCode(My4way_layout.currentK8Code, Form1.multipleKeyCodeArray, 35);
-                    myFormInstance.currentM9Code = (int)keyCodeArray[16];
-                    My4way_layout.currentK9Code[0] = (int)keyCodeArray[17];
+                    myFormInstance.currentM9Code = keyCodeArray[16];
+                    My4way_layout.currentK9Code[0] = keyCodeArray[17];
                     if (My4way_layout.currentK9Code[0] < 16)
                     {
                         myFormInstance.key9Btn.Text = "Jack IN " + " 0x0" + Convert.ToString(My4way_layout.currentK9Code[0], 16).ToUpper();
@@ -986,8 +970,8 @@ namespace dalleno
 
                     }
                     this.copyMultipleKeyCode(My4way_layout.currentK9Code, Form1.multipleKeyCodeArray, 40);
-                    myFormInstance.currentM10Code = (int)keyCodeArray[18];
-                    My4way_layout.currentK10Code[0] = (int)keyCodeArray[19];
+                    myFormInstance.currentM10Code = keyCodeArray[18];
+                    My4way_layout.currentK10Code[0] = keyCodeArray[19];
                     if (My4way_layout.currentK10Code[0] < 16)
                     {
                         myFormInstance.key10Btn.Text = "Jack OUT " + " 0x0" + Convert.ToString(My4way_layout.currentK10Code[0], 16).ToUpper();
@@ -1109,8 +1093,7 @@ namespace dalleno
 
             if (GetDeviceStatusMessage() == 0)
             {
-                self_test selfTestFrm = new self_test();
-                this.selfTestFrm = selfTestFrm;
+                this.selfTestFrm = new self_test();
                 // The test form gets a reference to itself through this field. This form also
                 // keeps the latest instance, and each press replaces it.
                 this.selfTestFrm.selfTestFrm1 = this.selfTestFrm;
@@ -1182,8 +1165,8 @@ namespace dalleno
                     bluetooth.bleManufacturerData = this.bleManufacturerData;
                     // Convert.ToInt16 returns 0 for a null string. It throws FormatException for
                     // text that is not a number and OverflowException outside -32768 to 32767.
-                    bluetooth.blePowerLevel = (int)Convert.ToInt16(this.blePowerLevel);
-                    bluetooth.bleEnable = (int)this.bleEnable;
+                    bluetooth.blePowerLevel = Convert.ToInt16(this.blePowerLevel);
+                    bluetooth.bleEnable = this.bleEnable;
                     bluetooth.Show(this);
                 }
         }

@@ -35,7 +35,7 @@ namespace dalleno
                 {
                     if (components != null)
                     {
-                        ((IDisposable)components).Dispose();
+                        components.Dispose();
                     }
                 }
                 finally

@@ -8,7 +8,7 @@ namespace dalleno
 
         public static int ledBrightness;
         public static int keypadType;
-        public static byte[] key_codes = new byte[32];
+        public static byte[] key_codes = new byte[Module1.KEY_CODES_LENGTH];
         public static string serialNumber;
         public static string[] productArray = new[]{"NOT AVAILABLE",
             "AudioNav(169)",
@@ -135,10 +135,9 @@ namespace dalleno
         private void ReleaseResources()
         {
             UnRegisterUSBDevice();
-            var withBlock = components;
-            if (withBlock is object)
+            if (components != null)
             {
-                withBlock.Dispose();
+                components.Dispose();
             }
             System.GC.KeepAlive(this);
         }
@@ -435,9 +434,7 @@ namespace dalleno
         {
             // The prefix is stripped and the rest parsed as base 16 into a ushort, so an ID that
             // is not hex or exceeds 0xFFFF throws and reaches the completed handler as e.Error.
-            uint tempNumberOfConnectedDevices = Module1.BSL_NumOfUSBDevices(System.Convert.ToUInt16(myVID.Replace("0x", ""), 16), System.Convert.ToUInt16(myPID.Replace("0x", ""), 16));
-
-            e.Result = tempNumberOfConnectedDevices;
+            e.Result = Module1.BSL_NumOfUSBDevices(System.Convert.ToUInt16(myVID.Replace("0x", ""), 16), System.Convert.ToUInt16(myPID.Replace("0x", ""), 16));
             System.GC.KeepAlive(this);
         }
 
@@ -578,8 +575,6 @@ namespace dalleno
 
         private void btnUpgrade_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            var resources = new System.ComponentModel.ComponentResourceManager(typeof(firmware_upgrade));
-
             // Disabled before starting so a second click cannot call RunWorkerAsync on the running
             // worker, which would throw.
             btnUpgrade.Enabled = false;
@@ -599,10 +594,9 @@ namespace dalleno
         {
             base.OnHandleCreated(e);
 
-            var tempHandle = this.Handle;
             // Notifications need a real window handle, so registration waits until the handle
             // exists; a nonzero result means registration failed and no initial scan is started.
-            if (RegisterUSBDevice((void*)tempHandle) == 0)
+            if (RegisterUSBDevice((void*)this.Handle) == 0)
             {
                 backgroundWorkerCheckDevice.RunWorkerAsync();
             }
@@ -626,10 +620,7 @@ namespace dalleno
         {
             if (m.Msg == WM_DEVICECHANGE)
             {
-                int value;
-                value = m.WParam.ToInt32();
-
-                switch (value)
+                switch (m.WParam.ToInt32())
                 {
                     case DBT_DEVICEARRIVAL:
                         {

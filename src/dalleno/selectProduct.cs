@@ -63,7 +63,7 @@ namespace dalleno
                 {
                     if (components != null)
                     {
-                        ((IDisposable)components).Dispose();
+                        components.Dispose();
                     }
                 }
                 finally

@@ -19,8 +19,7 @@ namespace msclr
             /// </summary>
             public unsafe NativeStringHandle(char** _to_object, string _from_object)
             {
-                IntPtr _tmp = Marshal.StringToHGlobalUni(_from_object);
-                _ip = _tmp;
+                _ip = Marshal.StringToHGlobalUni(_from_object);
                 *_to_object = (char*)_ip.ToPointer();
                 GC.KeepAlive(this);
             }

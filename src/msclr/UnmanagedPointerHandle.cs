@@ -16,7 +16,7 @@ namespace msclr
 
             private unsafe void FreeBuffer()
             {
-                Module1.FreeNativeMemory((void*)_ptr);
+                Module1.FreeNativeMemory(_ptr);
                 // Keeps this handle reachable until the native free has returned.
                 GC.KeepAlive(this);
             }
@@ -26,7 +26,7 @@ namespace msclr
             {
                 if (disposing)
                 {
-                    Module1.FreeNativeMemory((void*)_ptr);
+                    Module1.FreeNativeMemory(_ptr);
                     GC.KeepAlive(this);
                 }
                 else
