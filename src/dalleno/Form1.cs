@@ -575,19 +575,19 @@ namespace dalleno
             }
             return (short)modifier;
         }
-        protected override void Dispose(bool value)
+        protected override void Dispose(bool disposing)
         {
             // finally makes sure that base.Dispose still runs if disposing the components throws.
             try
             {
-                if (value && this.components != null)
+                if (disposing && this.components != null)
                 {
                     this.components.Dispose();
                 }
             }
             finally
             {
-                base.Dispose(value);
+                base.Dispose(disposing);
             }
         }
         private void button1_Click(object sender, EventArgs e)

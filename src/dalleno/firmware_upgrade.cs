@@ -52,11 +52,11 @@ namespace dalleno
 
         //Form overrides dispose to clean up the component list.
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-        protected override void Dispose(bool A_0)
+        protected override void Dispose(bool disposing)
         {
             // Disposing releases the device notification registration and components first;
             // finally makes sure the base form is disposed even if that release throws.
-            if (A_0)
+            if (disposing)
             {
                 try
                 {
@@ -75,7 +75,7 @@ namespace dalleno
 
         public firmware_upgrade()
         {
-            bool blnSuppressWarningForUnusedLocalVariable = false;
+            bool constructed = false;
 
             try
             {
@@ -84,14 +84,14 @@ namespace dalleno
 
                 // set background worker.
                 InitializeBackgroundWorker();
-                blnSuppressWarningForUnusedLocalVariable = true;
+                constructed = true;
             }
             finally
             {
                 // The flag is set only after every initialization step finishes, so a throw part
                 // way through disposes the half-built form before the exception leaves the
                 // constructor.
-                if (!blnSuppressWarningForUnusedLocalVariable)
+                if (!constructed)
                 {
                     base.Dispose(true);
                 }

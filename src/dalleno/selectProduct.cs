@@ -50,7 +50,7 @@ namespace dalleno
         /// buttonCancel also carries DialogResult.Cancel, so ShowDialog reports Cancel after this
         /// close.
         /// </summary>
-        private void button2_Click(object sender, EventArgs e)
+        private void buttonCancel_Click(object sender, EventArgs e)
         {
             this.Close();
         }
@@ -121,7 +121,7 @@ namespace dalleno
             this.buttonCancel.TabIndex = 4;
             this.buttonCancel.Text = "Cancel";
             this.buttonCancel.UseVisualStyleBackColor = true;
-            this.buttonCancel.Click += new EventHandler(this.button2_Click);
+            this.buttonCancel.Click += new EventHandler(this.buttonCancel_Click);
             this.textBox1.Location = new Point(24, 64);
             this.textBox1.MaxLength = 8;
             this.textBox1.Name = "textBox1";
